@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace CompleteProject
+{
+    public class Purchaser : MonoBehaviour
+    {
+    }
+}
