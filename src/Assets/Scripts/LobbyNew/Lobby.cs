@@ -47,6 +47,8 @@ public class Lobby : MonoBehaviour
     public Slider videoS;
     private void Awake()
     {
+        if (PlayerPrefs.GetInt("Delete") > 0)
+            PlayerPrefs.DeleteAll();
         QualitySettings.SetQualityLevel(PlayerPrefs.GetInt("VideoQ", 2));
         videoS.value = PlayerPrefs.GetInt("VideoQ", 2);
     }

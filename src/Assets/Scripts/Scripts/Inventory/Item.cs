@@ -40,6 +40,7 @@ public class Item
     public enum ItemType
     {
         None,
+        Null = None,
         OffHand,
         Weapon,
         Amo,

@@ -1,0 +1,4 @@
+public class BuildingModelController : BuildingOnTerraController
+{
+    public bool buildIt;
+}

@@ -1,0 +1,40 @@
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+public enum LoadingScene
+{
+    Lobby,
+    Game,
+    Arena
+}
+
+public class Loading : MonoBehaviour
+{
+    static LoadingScene scene;
+
+    //.lobby loads at once, game and arena once the player is in the room just asked for
+    public static void Load(LoadingScene loadScene)
+    {
+        scene = loadScene;
+        if (loadScene == LoadingScene.Lobby)
+            SceneManager.LoadScene(loadScene.ToString());
+        else
+            new GameObject("Loading").AddComponent<Loading>();
+    }
+
+    private void OnJoinedRoom()
+    {
+        SceneManager.LoadScene(scene.ToString());
+    }
+
+    //.no room to join - create one with the same property
+    private void OnPhotonRandomJoinFailed()
+    {
+        RoomOptions options = new RoomOptions() { maxPlayers = 8 };
+        if (scene == LoadingScene.Arena)
+            options.customRoomProperties = new ExitGames.Client.Photon.Hashtable() { { "Ar", 2 } };
+        else
+            options.customRoomProperties = new ExitGames.Client.Photon.Hashtable() { { "Wd", 1 } };
+        PhotonNetwork.CreateRoom(null, options, TypedLobby.Default);
+    }
+}

@@ -1,0 +1,17 @@
+// Stand-in for the Unity Ads service (no ads are shown): always ready, and every ad reports that it was watched to the end.
+using System;
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult { Failed, Skipped, Finished }
+    public class ShowOptions { public Action<ShowResult> resultCallback; }
+    public static class Advertisement
+    {
+        public static bool IsReady(string placementId) { return true; }
+        public static void Show(string placementId, ShowOptions options)
+        {
+            Debug.Log("Ad shown: " + placementId);
+            if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Finished);
+        }
+    }
+}
