@@ -6,6 +6,9 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
+    /// <summary>The paid build of the game: ten rows of slots and a starting stock. The free one is the default.</summary>
+    public static bool paidVersion;
+
     static GameObject O(string name, GameObject parent = null, string tag = null, bool active = true)
     {
         var go = new GameObject(name);
@@ -135,6 +138,7 @@ public static class Scenes
         inv.giftIcons = Many(2, "GiftIcon", inv.GIFT, false);
         inv.slotsClose = Many(8, "Closed", inv.gameObject);
         inv.localManager = inv.gameObject.AddComponent<MyLanguageManager>();
+        inv.paidVersion = paidVersion;
         return inv;
     }
 
@@ -309,21 +313,24 @@ public static class Scenes
         main.inventoryCanvas = invCanvas.AddComponent<Canvas>();
         main.inventoryCanvas.enabled = false;
         main.inventoryButtons = Many(2, "LayerButton", invCanvas);
-        main.inventoryLayers = Many(2, "Layer", invCanvas);
+        var inv = Inventory(invCanvas, false);
+        main.inventoryLayers = Many(2, "Layer", inv.gameObject);
         main.inventoryLayers[1].activeSelf = false;
-        var inv = Inventory(main.inventoryLayers[0], false);
+        foreach (var page in inv.pages) page.transform.SetParent(main.inventoryLayers[0].transform, false);
         inv.vas = main;
         inv.mainCanvas = canvas.transform;
+        // the equipment slots come first in the scene, so they start before their panel
+        var types = new[] { Item.ItemType.Head, Item.ItemType.Chest, Item.ItemType.OffHand, Item.ItemType.Weapon, Item.ItemType.Legs, Item.ItemType.Arms, Item.ItemType.Shoes, Item.ItemType.Amo };
+        var slots = types.Select((type, i) => EquipSlot("AmoSlot" + i, null).AddComponent<PlayerSlot>()).ToList();
         var amo = O("PlayerAmo", main.inventoryLayers[0], "PlayerAmo").AddComponent<PlayerAmoSlot>();
         inv.amoSlot = amo;
         amo.inventory = inv;
-        var types = new[] { Item.ItemType.Head, Item.ItemType.Chest, Item.ItemType.OffHand, Item.ItemType.Weapon, Item.ItemType.Legs, Item.ItemType.Arms, Item.ItemType.Shoes, Item.ItemType.Amo };
         for (int i = 0; i < types.Length; i++)
         {
-            var slot = EquipSlot("AmoSlot" + i, amo.gameObject).AddComponent<PlayerSlot>();
-            slot.type = types[i];
-            slot.inventory = inv;
-            amo.amoSlots.Add(slot);
+            slots[i].transform.SetParent(amo.transform, false);
+            slots[i].type = types[i];
+            slots[i].inventory = inv;
+            amo.amoSlots.Add(slots[i]);
         }
         amo.buldingNames = new[] { "base", "bonfire", "wall", "wall with window", "wall with door", "door", "roof" };
         amo.buildingPrefabs = amo.buldingNames.Select(n => Resources.Load<GameObject>(n)).ToArray();

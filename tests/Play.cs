@@ -10,6 +10,7 @@ public abstract class Play
     protected Play()
     {
         Host.Reset();
+        Scenes.paidVersion = false;
         Scenes.Register();
     }
 
@@ -30,5 +31,24 @@ public abstract class Play
         Host.LoadScene("Login");
         Run(0.1f);
         Assert.Equal("Lobby", Host.scene);
+    }
+}
+
+public abstract class World : Play
+{
+    protected NetworkPlayer me;
+    protected InventoryController inventory;
+    protected PlayerAmoSlot amo;
+
+    /// <summary>From the Lobby into a new world room; the local player is in the Game scene.</summary>
+    protected void ToGame()
+    {
+        ToLobby();
+        Lobby.JoinOrCreateRoom();
+        Run(0.2f);
+        Assert.Equal("Game", Host.scene);
+        me = Find<NetworkPlayer>("me");
+        inventory = GameObject.FindGameObjectWithTag("Inventory").GetComponent<InventoryController>();
+        amo = GameObject.FindGameObjectWithTag("PlayerAmo").GetComponent<PlayerAmoSlot>();
     }
 }
