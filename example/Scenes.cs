@@ -197,7 +197,12 @@ public static class Scenes
         menu.playAmoId = Worn;
         menu.playerAmoPhysic = Worn.Select(id => O("Wear" + id, lobby.manModel, null, false)).ToArray();
         menu.playerAmoPhysicGirl = Worn.Select(id => O("Wear" + id, lobby.girlModel, null, false)).ToArray();
-        for (int i = 0; i < 3; i++) O("Cloud" + i).AddComponent<MenuSkyEngine>();
+        for (int i = 0; i < 3; i++)
+        {
+            var cloud = O("Cloud" + i);
+            cloud.transform.localRotation = Quaternion.Euler(0, 90, 0);
+            cloud.AddComponent<MenuSkyEngine>();
+        }
     }
 
     /// <summary>The item ids of the worn meshes, by index: tools, then simple and glass armour, then weapons.</summary>

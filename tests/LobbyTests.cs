@@ -181,7 +181,7 @@ public class LobbyTests : Play
     }
 
     [Fact]
-    public void PreviewShowsSavedEquipment()
+    public void PreviewShowsSavedEquipmentAndSkyDrifts()
     {
         PlayerPrefs.SetInt("AmoId_3", 7);
         PlayerPrefs.SetInt("AmoValue_3", 1);
@@ -194,6 +194,10 @@ public class LobbyTests : Play
         var before = menu.transform.eulerAngles.y;
         Run(0.5f);
         Assert.NotEqual(before, menu.transform.eulerAngles.y);
+        var cloud = GameObject.Find("Cloud0").transform;
+        cloud.localPosition = new Vector3(1999.99f, 50, 0);
+        Run(0.1f);
+        Assert.True(cloud.localPosition.x < -1900);
     }
 
     static void CrossPlatform(float h) { UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.SetAxis("Horizontal", h); }

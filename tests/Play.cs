@@ -52,3 +52,35 @@ public abstract class World : Play
         amo = GameObject.FindGameObjectWithTag("PlayerAmo").GetComponent<PlayerAmoSlot>();
     }
 }
+
+public abstract class WorldPlay : World
+{
+    protected static void Press(string button)
+    {
+        UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.SetButtonDown(button);
+        Run(0.06f);
+        UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.SetButtonUp(button);
+    }
+    protected static Game Game { get { return Find<Game>("ItemDatabase"); } }
+
+    /// <summary>Another client joins the room and its avatar arrives.</summary>
+    protected static NetworkPlayer Other(string nick, Vector3 position)
+    {
+        var other = PhotonServer.AddPlayer(PhotonNetwork.room, nick);
+        return PhotonServer.Spawn(other, "Player", position, Quaternion.identity).GetComponent<NetworkPlayer>();
+    }
+
+    protected void Equip(int id, int value = 1)
+    {
+        inventory.AddItem(id, value);
+        inventory.Slots[inventory.idSlotUpdate].GetComponent<SlotScript>().OnDrag(null);
+        amo.OnDrop(null);
+    }
+
+    protected void Place(Vector3 position)
+    {
+        me.transform.position = position;
+        me.transform.rotation = Quaternion.identity;
+        Run(0.1f);
+    }
+}
