@@ -83,7 +83,7 @@ namespace UnityEngine
                 foreach (var e in (IList)v) l.Add(Map(e, map));
                 return l;
             }
-            if (v.GetType().IsSerializable && !(v is Delegate))
+            if (v.GetType().IsDefined(typeof(SerializableAttribute), false) && !(v is Delegate))
             {
                 var c = Activator.CreateInstance(v.GetType());
                 foreach (var f in v.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance)) f.SetValue(c, Map(f.GetValue(v), map));
@@ -117,7 +117,7 @@ namespace UnityEngine
             c.go = this;
             components.Add(c);
             foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
-                if (f.GetValue(c) == null && !typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType.IsSerializable && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
+                if (f.GetValue(c) == null && !typeof(Object).IsAssignableFrom(f.FieldType) && f.FieldType.IsDefined(typeof(SerializableAttribute), false) && f.FieldType.GetConstructor(Type.EmptyTypes) != null)
                     f.SetValue(c, Activator.CreateInstance(f.FieldType));
         }
 
@@ -312,6 +312,7 @@ namespace UnityEngine
             PlayerPrefs.folder = null; PlayerPrefs.Reload();
             UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.Reset();
             Application.quitting = false; Application.systemLanguage = SystemLanguage.English;
+            QualitySettings.SetQualityLevel(2); AudioListener.volume = 1; Input.mousePosition = Vector3.zero;
         }
 
         public static void LoadScene(string name)
