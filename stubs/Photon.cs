@@ -31,7 +31,6 @@ public class PhotonPlayer
     public int ID;
     public string name = "";
     public PhotonPlayer(int id, string name) { ID = id; this.name = name; }
-    public bool isLocal { get { return this == PhotonNetwork.player; } }
     public static PhotonPlayer Find(int id) { return PhotonServer.players.FirstOrDefault(p => p.ID == id); }
 }
 
@@ -61,17 +60,13 @@ public class RoomInfo
 
 public class Room : RoomInfo { }
 
-public class PhotonMessageInfo
-{
-    public PhotonPlayer sender;
-}
+public class PhotonMessageInfo { }
 
 public class PhotonStream
 {
     readonly List<object> data = new List<object>();
     int read;
     public bool isWriting;
-    public bool isReading { get { return !isWriting; } }
     public PhotonStream(bool write) { isWriting = write; }
     public void SendNext(object value) { data.Add(value); }
     public object ReceiveNext() { return data[read++]; }
@@ -252,6 +247,6 @@ public static class PhotonServer
         var stream = new PhotonStream(true);
         foreach (var b in from.gameObject.GetComponents<UnityEngine.MonoBehaviour>()) Host.Call(b, "OnPhotonSerializeView", stream, new PhotonMessageInfo());
         stream.isWriting = false;
-        foreach (var b in to.gameObject.GetComponents<UnityEngine.MonoBehaviour>()) Host.Call(b, "OnPhotonSerializeView", stream, new PhotonMessageInfo { sender = from.owner });
+        foreach (var b in to.gameObject.GetComponents<UnityEngine.MonoBehaviour>()) Host.Call(b, "OnPhotonSerializeView", stream, new PhotonMessageInfo());
     }
 }

@@ -16,7 +16,6 @@ public abstract class Play
 
     protected static void Run(float seconds) { Host.Run(seconds); }
     protected static T Find<T>(string name) { return GameObject.Find(name).GetComponent<T>(); }
-    protected static GameObject Child(GameObject parent, string name) { return parent.GetComponentsInChildren<Transform>().First(t => t.name == name).gameObject; }
     protected static Lobby Lobby { get { return Find<Lobby>("Main Camera"); } }
 
     /// <summary>From the Login scene to the Lobby, with a character named as given.</summary>

@@ -20,7 +20,6 @@ namespace UnityEngine
         public override string ToString() { return name; }
 
         public static void Destroy(Object obj, float t = 0) { if (Alive(obj)) Host.destroyQueue.Add(obj); }
-        public static void DontDestroyOnLoad(Object obj) { }
         public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
         {
@@ -219,12 +218,10 @@ namespace UnityEngine
             Host.Resume(c);
             return c;
         }
-        public void StopCoroutine(Coroutine c) { c.done = true; Host.coroutines.Remove(c); }
-        public void StopAllCoroutines() { Host.coroutines.RemoveAll(c => c.owner == this); }
         public static void print(object message) { Debug.Log(message); }
     }
 
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal List<Transform> children = new List<Transform>();
         internal Transform _parent;
@@ -234,9 +231,7 @@ namespace UnityEngine
         internal Vector2 sizeDelta;
 
         public Transform parent { get { return _parent; } set { SetParent(value); } }
-        public int childCount { get { return children.Count; } }
         public Transform GetChild(int i) { return children[i]; }
-        public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
         public void SetAsFirstSibling() { if (_parent != null) { _parent.children.Remove(this); _parent.children.Insert(0, this); } }
         public void SetParent(Transform p) { SetParent(p, true); }
         public void SetParent(Transform p, bool worldPositionStays)
@@ -268,7 +263,6 @@ namespace UnityEngine
         public Vector3 up { get { return rotation * Vector3.up; } }
         public void Rotate(float x, float y, float z) { localRotation = localRotation * Quaternion.Euler(x, y, z); }
         public void Translate(Vector3 v) { localPosition += localRotation * v; }
-        public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n); }
     }
 
     public class RectTransform : Transform

@@ -6,19 +6,18 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Impulse, VelocityChange, Acceleration }
+    public enum ForceMode { Force, Impulse }
     public enum RigidbodyConstraints { None = 0, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
 
     public class Rigidbody : Component
     {
         public Vector3 velocity;
         public float mass = 1;
-        public bool useGravity = true;
         public bool isKinematic;
         public RigidbodyConstraints constraints;
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
-            velocity += mode == ForceMode.Impulse ? force / mass : mode == ForceMode.VelocityChange ? force : force * Time.fixedDeltaTime;
+            velocity += mode == ForceMode.Impulse ? force / mass : force / mass * Time.fixedDeltaTime;
         }
     }
 
@@ -58,14 +57,12 @@ namespace UnityEngine
         public float radius = 0.5f, height = 2;
         internal override Vector3 Extents { get { return new Vector3(radius, height / 2, radius); } }
     }
-    public class MeshCollider : BoxCollider { }
 
     public struct RaycastHit
     {
         public Vector3 point, normal;
         public float distance;
         public Collider collider;
-        public Transform transform { get { return collider.transform; } }
     }
 
     public static class Physics
@@ -122,7 +119,7 @@ namespace UnityEngine
             foreach (var rb in Host.objects.Where(g => g.activeInHierarchy).Select(g => g.GetComponent<Rigidbody>()).Where(r => r != null).ToList())
             {
                 if (rb.isKinematic || rb.constraints == RigidbodyConstraints.FreezeAll) continue;
-                if (rb.useGravity) rb.velocity += gravity * dt;
+                rb.velocity += gravity * dt;
                 rb.transform.position += rb.velocity * dt;
                 foreach (var own in rb.gameObject.GetComponents<Collider>().Where(c => c.enabled && !c.isTrigger))
                     foreach (var other in all.Where(o => !o.isTrigger && o.attachedRigidbody != rb && own.Overlaps(o)))

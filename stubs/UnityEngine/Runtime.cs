@@ -52,8 +52,6 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { Prefs[key] = value; }
         public static void SetFloat(string key, float value) { Prefs[key] = value; }
         public static void SetString(string key, string value) { Prefs[key] = value; }
-        public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
-        public static void DeleteKey(string key) { Prefs.Remove(key); }
         public static void DeleteAll() { Prefs.Clear(); }
         public static void Save()
         {
@@ -117,21 +115,15 @@ namespace UnityEngine
         T Get<T>(string n) { object v; return values.TryGetValue(n, out v) ? (T)v : default(T); }
         public bool GetBool(string n) { return Get<bool>(n); }
         public int GetInteger(string n) { return Get<int>(n); }
-        public float GetFloat(string n) { return Get<float>(n); }
         public void SetBool(string n, bool v) { values[n] = v; }
         public void SetInteger(string n, int v) { values[n] = v; }
-        public void SetFloat(string n, float v) { values[n] = v; }
         public void SetTrigger(string n) { values[n] = true; }
-        public void ResetTrigger(string n) { values[n] = false; }
     }
 
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
-        public float volume = 1;
-        public bool isPlaying;
-        public void Play() { isPlaying = true; }
-        public void PlayOneShot(AudioClip c) { isPlaying = true; }
+        public void Play() { }
+        public void PlayOneShot(AudioClip c) { }
     }
 
     public class AudioListener : Behaviour
@@ -158,20 +150,13 @@ namespace UnityEngine
     }
 
     public class Canvas : Behaviour { }
-    public class SerializeField : Attribute { }
 }
 
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name;
-    }
-
     public static class SceneManager
     {
         /// <summary>Replaces the scene at the end of the frame with what the host registered under that name.</summary>
         public static void LoadScene(string sceneName) { Host.RequestScene(sceneName); }
-        public static Scene GetActiveScene() { return new Scene { name = Host.scene }; }
     }
 }
