@@ -123,8 +123,7 @@ public static class PhotonNetwork
         var now = queue.ToList();
         queue.Clear();
         foreach (var msg in now)
-            foreach (var b in Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.GetComponents<UnityEngine.MonoBehaviour>()).Where(b => b.enabled).ToList())
-                Host.Call(b, msg.Key, msg.Value);
+            foreach (var b in Host.Behaviours()) Host.Call(b, msg.Key, msg.Value);
     }
 
     public static bool ConnectUsingSettings(string gameVersion)

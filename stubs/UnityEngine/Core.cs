@@ -41,12 +41,9 @@ namespace UnityEngine
         {
             var go = new GameObject(src.name, true);
             map[src] = go;
-            map[src.transform] = go.transform;
+            map[src.transform] = go.transform; // its local position, rotation and scale are copied with the components' fields
             go.tag = src.tag;
             go.activeSelf = src.activeSelf;
-            go.transform.localPosition = src.transform.localPosition;
-            go.transform.localRotation = src.transform.localRotation;
-            go.transform.localScale = src.transform.localScale;
             go.transform.sizeDelta = src.transform.sizeDelta;
             foreach (var c in src.components)
             {
@@ -319,7 +316,7 @@ namespace UnityEngine
         }
 
         internal static IEnumerable<GameObject> Live() { return objects.Where(g => g.activeInHierarchy).ToList(); }
-        static IEnumerable<MonoBehaviour> Behaviours()
+        internal static IEnumerable<MonoBehaviour> Behaviours()
         {
             return objects.SelectMany(g => g.components).OfType<MonoBehaviour>().Where(b => b.awoken && b.isActiveAndEnabled).ToList();
         }
@@ -361,8 +358,7 @@ namespace UnityEngine
             c.wait = c.routine.Current;
             c.frame = Time.frameCount + 1;
             if (c.wait is IEnumerator) c.wait = c.owner.StartCoroutine((IEnumerator)c.wait);
-            if (c.wait is WaitForSeconds) c.frame = -1;
-            if (c.wait is WaitForSeconds) c.wait = Time.time + ((WaitForSeconds)c.wait).seconds;
+            else if (c.wait is WaitForSeconds) c.wait = Time.time + ((WaitForSeconds)c.wait).seconds;
         }
         static void RunCoroutines(bool fixedStep)
         {
