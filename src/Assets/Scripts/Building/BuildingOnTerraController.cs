@@ -7,15 +7,19 @@ public class BuildingOnTerraController : MonoBehaviour
     //.placing - the building does not block the aim
     void Awake()
     {
-        foreach (Collider col in GetComponentsInChildren<Collider>())
-            col.enabled = false;
+        SetColliders(false);
     }
 
     [PunRPC]
     public void DisableComponent()
     {
-        foreach (Collider col in GetComponentsInChildren<Collider>())
-            col.enabled = true;
+        SetColliders(true);
         enabled = false;
+    }
+
+    void SetColliders(bool on)
+    {
+        foreach (Collider col in GetComponentsInChildren<Collider>())
+            col.enabled = on;
     }
 }

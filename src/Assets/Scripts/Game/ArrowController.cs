@@ -7,12 +7,13 @@ public class ArrowController : Photon.MonoBehaviour
 
     void OnTriggerEnter(Collider other)
     {
-        if (!photonView.isMine || other.GetComponent<PhotonView>() == null || other.GetComponent<PhotonView>().ownerId == formId)
+        PhotonView view = other.GetComponent<PhotonView>();
+        if (!photonView.isMine || view == null || view.ownerId == formId)
             return;
         if (other.CompareTag("Player"))
-            other.GetComponent<PhotonView>().RPC("OnDmgReceived", PhotonTargets.All, damage, formId);
+            view.RPC("OnDmgReceived", PhotonTargets.All, damage, formId);
         else if (other.CompareTag("Beast"))
-            other.GetComponent<PhotonView>().RPC("OnDamageReceived", PhotonTargets.All, damage, formId);
+            view.RPC("OnDamageReceived", PhotonTargets.All, damage, formId);
         else
             return;
         PhotonNetwork.Destroy(gameObject);
