@@ -160,9 +160,14 @@ public class LobbyTests : Play
         Host.Reset();
         Scenes.Register();
         ToLobby();
+        Lobby.serachNameText.text = "Nowhere";
+        Lobby.SerachRoom();
+        Run(0.1f);
+        Assert.Equal("Lobby", Host.scene);
         Lobby.JoinOrCreateRoom();
         Run(0.1f);
         Assert.Equal("Game", Host.scene);
+        Assert.Same(PhotonNetwork.player, PhotonServer.rooms.Single().players.Single());
         Assert.Equal(1, PhotonNetwork.room.customProperties["Wd"]);
         Assert.Equal(8, PhotonNetwork.room.maxPlayers);
         Assert.Equal("Hunter", PhotonNetwork.playerName);

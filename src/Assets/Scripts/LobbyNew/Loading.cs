@@ -27,6 +27,17 @@ public class Loading : MonoBehaviour
         SceneManager.LoadScene(scene.ToString());
     }
 
+    //.the room asked for can't be had - the lobby stays and nothing waits for it
+    private void OnPhotonJoinRoomFailed()
+    {
+        Destroy(gameObject);
+    }
+
+    private void OnPhotonCreateRoomFailed()
+    {
+        Destroy(gameObject);
+    }
+
     //.no room to join - create one with the same property
     private void OnPhotonRandomJoinFailed()
     {
