@@ -1,5 +1,6 @@
 // The host's part of the game, as the Unity editor's scenes and prefabs would hold it: the objects, tags and
-// references that the scripts look up, built in plain code, and the animation events of the attack clips.
+// references that the scripts look up, built in plain code, and the animation events of the attack and pick-up clips.
+using System.Collections;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -65,6 +66,7 @@ public static class Scenes
             var up = O("upItem");
             up.AddComponent<Image>();
             up.AddComponent<Destroyer>();
+            up.AddComponent<PopupClip>();
             Label("Count", up).enabled = false;
             return up;
         });
@@ -107,11 +109,11 @@ public static class Scenes
         Host.RegisterScene("Game", World);
         Host.RegisterScene("Arena", World);
 
-        // the attack clips' animation event: melee calls Attack, the bow (WeaponId 1) calls Shoting
+        // the attack clips' animation event (none where the avatar's Awake failed): melee calls Attack, the bow (WeaponId 1) calls Shoting
         Host.beforeFrame += () =>
         {
             foreach (var player in GameObject.FindGameObjectsWithTag("Player").Select(p => p.GetComponent<NetworkPlayer>()))
-                if (player.anim.GetBool("Attack"))
+                if (player.anim != null && player.anim.GetBool("Attack"))
                     player.SendMessage(player.anim.GetInteger("WeaponId") == 1 ? "Shoting" : "Attack");
         };
     }
@@ -367,11 +369,24 @@ public static class Scenes
         Box("Level2", "Level2", V(0, 1, 120), V(60, 4, 2), true);
         game.boatPoints = new[] { O("Level1Boat").transform, O("Level2Boat").transform };
         game.boatPoints[0].position = V(0, 0, 45);
-        game.boatPoints[1].position = V(0, 0, 125);
+        game.boatPoints[1].position = V(0, 0, 115);
+        game.boatPoints[1].rotation = Quaternion.Euler(0, 180, 0); // back towards level 1
         game.landPoints = new[] { O("Level1Land").transform, O("Level2Land").transform };
         game.landPoints[0].position = V(0, 1, 35);
         game.landPoints[1].position = V(0, 1, 135);
         game.level2Point = game.landPoints[1];
         for (int i = 0; i < 3; i++) O("Cloud" + i).AddComponent<SkyEngine>();
+    }
+}
+
+/// <summary>The pick-up popup's clip: a short one, whose end event calls Destr.</summary>
+public class PopupClip : MonoBehaviour
+{
+    public float length = 1;
+
+    IEnumerator Start()
+    {
+        yield return new WaitForSeconds(length);
+        SendMessage("Destr");
     }
 }

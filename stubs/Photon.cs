@@ -217,13 +217,18 @@ public static class PhotonServer
         return p;
     }
 
-    /// <summary>Another client leaves; an empty room is closed.</summary>
+    /// <summary>Another client leaves and the server removes its network objects here; an empty room is closed.</summary>
     public static void RemovePlayer(PhotonPlayer p)
     {
         players.Remove(p);
         foreach (var r in rooms.Where(r => r.players.Remove(p)).ToList())
         {
-            if (r == PhotonNetwork.room) PhotonNetwork.Callback("OnPhotonPlayerDisconnected", p);
+            if (r == PhotonNetwork.room)
+            {
+                foreach (var v in Host.objects.SelectMany(g => g.components).OfType<PhotonView>().Where(v => v.ownerId == p.ID).ToList())
+                    UnityEngine.Object.Destroy(v.go);
+                PhotonNetwork.Callback("OnPhotonPlayerDisconnected", p);
+            }
             if (r.players.Count == 0) rooms.Remove(r);
         }
     }

@@ -112,6 +112,15 @@ public class EquipmentTests : World
         Assert.Equal(34, me.Damage);
         Assert.Equal(0, Count(7));
 
+        Drag(13);
+        bar.slots[2].OnDrop(null);
+        bar.slots[2].OnPointerClick(null);
+        Drag(12);
+        bar.slots[3].OnDrop(null);
+        bar.slots[3].OnPointerClick(null);
+        Assert.Equal(1, Count(13));
+        Assert.True(me.build && me.build.GetComponent<BuildingOnTerraController>());
+
         bar.OnOpenHot();
         Assert.True(bar.close);
         bar.OnOpenHot();

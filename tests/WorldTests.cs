@@ -21,6 +21,12 @@ public class WorldTests : WorldPlay
         Assert.Equal("Network Player " + other.photonView.ownerId, other.name);
         Assert.Equal("Wolf", other.playerNick.text);
         Assert.True(other.playerCan.enabled);
+        other.photonView.RPC("ImGirlReceived", PhotonTargets.AllBuffered);
+        other.photonView.RPC("OnDmgReceived", PhotonTargets.All, 200f, me.photonView.ownerId);
+        Assert.False(other.GirlModel.activeSelf);
+        other.photonView.RPC("OnShowBody", PhotonTargets.All);
+        Assert.True(other.GirlModel.activeSelf);
+        Assert.False(other.ManModel.activeSelf);
         Assert.False(other.GetComponent<PlayerMoveController>().enabled);
         Assert.Equal(2, Game.players.Count);
 
@@ -200,6 +206,26 @@ public class WorldTests : WorldPlay
     }
 
     [Fact]
+    public void BaseSwappedForWallSnapsAndPlacesOneWall()
+    {
+        ToGame();
+        inventory.AddItem(18, 1);
+        inventory.AddItem(18, 1);
+        Equip(17);
+        Equip(18);
+        Assert.Equal(1, Count(17));
+        Place(new Vector3(-10, 1, 10));
+        var wall = me.build;
+        Assert.Equal(new Vector3(-10, 1.5f, 12), wall.transform.position);
+        Press("Attack");
+        Run(0.5f);
+        Assert.Equal(new Vector3(-10, 1.5f, 12), wall.transform.position);
+        Assert.False(wall.GetComponent<BuildingForBaseController>().enabled);
+        Assert.Equal(1, Count(18));
+        Assert.Equal(2, GameObject.FindGameObjectsWithTag("Roof").Length);
+    }
+
+    [Fact]
     public void BoatSailsToLevelTwoAndSavesIt()
     {
         ToGame();
@@ -214,6 +240,13 @@ public class WorldTests : WorldPlay
         Assert.Equal(Game.landPoints[1].position.z, me.transform.position.z, 0);
         Assert.Equal(Game.boatPoints[1].position, GameObject.Find("boat").transform.position);
         Assert.False(me.ontheBoat);
+
+        Place(Game.boatPoints[1].position + new Vector3(0, 1, 0));
+        Game.OnBoatButton();
+        Run(16);
+        Assert.Equal(0, PlayerPrefs.GetInt("Level"));
+        Assert.Equal(Game.landPoints[0].position.z, me.transform.position.z, 0);
+        Assert.Equal(Game.boatPoints[0].position, GameObject.Find("boat").transform.position);
     }
 
     [Fact]
@@ -229,7 +262,9 @@ public class WorldTests : WorldPlay
     [Fact]
     public void StreamOfOwnerIsReadByCopyAndLeaverIsRemoved()
     {
+        PhotonServer.AddPlayer(PhotonServer.AddRoom("Camp", new ExitGames.Client.Photon.Hashtable { { "Wd", 1 } }, 8), "Master");
         ToGame();
+        Assert.False(PhotonNetwork.isMasterClient);
         var copy = Other("Wolf", new Vector3(5, 1, 5));
         me.currHp = 70;
         me.anim.SetBool("Run", true);
@@ -253,8 +288,9 @@ public class WorldTests : WorldPlay
         Assert.True(cloud.transform.localPosition.z < -1500);
         inventory.AddItem(1, 1);
         var popup = GameObject.Find("upItem(Clone)");
-        popup.GetComponent<Destroyer>().Destr();
-        Run(0.02f);
+        Run(0.5f);
+        Assert.True(popup);
+        Run(0.6f);
         Assert.False(popup);
     }
 }

@@ -105,8 +105,8 @@ public class PlayerAmoSlot : MonoBehaviour, IDropHandler
                                     DropPlayerAmoSlot(amoSlots[i].item.itemId);
                                     Debug.LogWarning("Now:AddItem ");
                                     inventory.AddItem(amoSlots[i].item.itemId, amoSlots[i].item.itemValue);
-                                    PlayerBuild(inventory.dragItem.itemName);
                                     amoSlots[i].UpdateSlot(inventory.dragItem);
+                                    PlayerBuild(inventory.dragItem.itemName);
                                     inventory.Slots[inventory.idSlotUpdate].GetComponent<SlotScript>().SlotUpdate();
                                 }
                                 else
@@ -278,8 +278,8 @@ public class PlayerAmoSlot : MonoBehaviour, IDropHandler
                             nPlayer.setCurrAmo = amoSlots[i].item.itemId;
                             DropPlayerAmoSlot(amoSlots[i].item.itemId);
                             inventory.AddItem(amoSlots[i].item.itemId, amoSlots[i].item.itemValue);
-                            PlayerBuild(item.itemName);
                             amoSlots[i].UpdateSlot(item);
+                            PlayerBuild(item.itemName);
                             inventory.Slots[inventory.idSlotUpdate].GetComponent<SlotScript>().SlotUpdate();
                         }
                         else

@@ -18,6 +18,11 @@ namespace UnityEngine
         public static bool operator ==(Object a, Object b) { return Alive(a) || Alive(b) ? ReferenceEquals(a, b) : true; }
         public static bool operator !=(Object a, Object b) { return !(a == b); }
         public override string ToString() { return name; }
+        /// <summary>Unity's rule: a destroyed object tests as null, and a script that still uses it gets an exception.</summary>
+        internal void Check()
+        {
+            if (destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+        }
 
         public static void Destroy(Object obj, float t = 0) { if (Alive(obj)) Host.destroyQueue.Add(obj); }
         public static T Instantiate<T>(T original) where T : Object { return Instantiate(original, null); }
@@ -89,13 +94,19 @@ namespace UnityEngine
         }
     }
 
+    public class MissingReferenceException : Exception
+    {
+        public MissingReferenceException(string message) : base(message) { }
+    }
+
     public class GameObject : Object
     {
         internal List<Component> components = new List<Component>();
         internal bool asset;
         public bool activeSelf = true;
         public string tag = "Untagged";
-        public Transform transform { get; private set; }
+        internal Transform tr;
+        public Transform transform { get { Check(); return tr; } }
         public GameObject gameObject { get { return this; } }
 
         public GameObject() : this("New Game Object") { }
@@ -104,8 +115,8 @@ namespace UnityEngine
         {
             this.name = name;
             asset = Host.buildingPrefab && !clone;
-            transform = new RectTransform();
-            Attach(transform);
+            tr = new RectTransform();
+            Attach(tr);
             if (!asset) Host.objects.Add(this);
         }
         internal void Attach(Component c)
@@ -123,21 +134,24 @@ namespace UnityEngine
         }
         public void SetActive(bool value)
         {
+            Check();
             activeSelf = value;
             if (value) Host.Awake(this);
-            else Host.coroutines.RemoveAll(c => !c.owner.gameObject.activeInHierarchy);
+            else Host.coroutines.RemoveAll(c => !c.owner.go.activeInHierarchy);
         }
         public T AddComponent<T>() where T : Component, new()
         {
+            Check();
             var c = new T();
             Attach(c);
             if (c is MonoBehaviour) Host.Awake(this);
             return c;
         }
-        public T GetComponent<T>() { return components.OfType<T>().FirstOrDefault(); }
-        public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
+        public T GetComponent<T>() { Check(); return components.OfType<T>().FirstOrDefault(); }
+        public T[] GetComponents<T>() { Check(); return components.OfType<T>().ToArray(); }
         public T GetComponentInChildren<T>()
         {
+            Check();
             if (!activeInHierarchy) return default(T);
             T found = GetComponent<T>();
             foreach (var child in transform.children)
@@ -159,6 +173,7 @@ namespace UnityEngine
         public bool CompareTag(string t) { return tag == t; }
         public void SendMessage(string method, object value = null)
         {
+            Check();
             foreach (var b in components.OfType<MonoBehaviour>().ToList()) Host.Call(b, method, value == null ? new object[0] : new[] { value });
         }
 
@@ -171,16 +186,16 @@ namespace UnityEngine
     {
         internal GameObject go;
         internal bool awoken, started;
-        public GameObject gameObject { get { return go; } }
-        public Transform transform { get { return go.transform; } }
+        public GameObject gameObject { get { Check(); return go; } }
+        public Transform transform { get { return gameObject.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
         public string tag { get { return go.tag; } set { go.tag = value; } }
-        public T GetComponent<T>() { return go.GetComponent<T>(); }
-        public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
-        public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
-        public bool CompareTag(string t) { return go.tag == t; }
-        public void SendMessage(string method, object value = null) { go.SendMessage(method, value); }
+        public T GetComponent<T>() { return gameObject.GetComponent<T>(); }
+        public T GetComponentInChildren<T>() { return gameObject.GetComponentInChildren<T>(); }
+        public T GetComponentInParent<T>() { return gameObject.GetComponentInParent<T>(); }
+        public T[] GetComponentsInChildren<T>() { return gameObject.GetComponentsInChildren<T>(); }
+        public bool CompareTag(string t) { return gameObject.tag == t; }
+        public void SendMessage(string method, object value = null) { gameObject.SendMessage(method, value); }
     }
 
     public class Behaviour : Component
@@ -346,15 +361,23 @@ namespace UnityEngine
         {
             var m = Method(target.GetType(), name);
             if (m == null) return null;
-            var r = m.Invoke(target, m.GetParameters().Length == 0 ? null : args);
+            object r;
+            try { r = m.Invoke(target, m.GetParameters().Length == 0 ? null : args); }
+            catch (TargetInvocationException e) { LogException(e.InnerException); return null; }
             if (r is IEnumerator && target is MonoBehaviour) ((MonoBehaviour)target).StartCoroutine((IEnumerator)r);
             return r;
         }
 
+        /// <summary>As Unity's console shows an exception of a script's message, callback or coroutine; the frame goes on.</summary>
+        static void LogException(Exception e) { Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
+
         internal static void Resume(Coroutine c)
         {
             if (c.wait is Coroutine && !((Coroutine)c.wait).done) return;
-            if (!c.routine.MoveNext()) { c.done = true; coroutines.Remove(c); return; }
+            bool more;
+            try { more = c.routine.MoveNext(); }
+            catch (Exception e) { LogException(e); more = false; }
+            if (!more) { c.done = true; coroutines.Remove(c); return; }
             c.wait = c.routine.Current;
             c.frame = Time.frameCount + 1;
             if (c.wait is IEnumerator) c.wait = c.owner.StartCoroutine((IEnumerator)c.wait);
@@ -413,7 +436,7 @@ namespace UnityEngine
             foreach (var child in g.transform.children.ToList()) Kill(child.gameObject);
             g.destroyed = true;
             foreach (var c in g.components) c.destroyed = true;
-            if (g.transform._parent != null) g.transform._parent.children.Remove(g.transform);
+            if (g.tr._parent != null) g.tr._parent.children.Remove(g.tr);
             objects.Remove(g);
             coroutines.RemoveAll(c => c.owner.go == g);
         }

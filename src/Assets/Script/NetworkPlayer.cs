@@ -133,6 +133,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
         ManModel.SetActive(false);
         GirlModel.SetActive(true);
         isGirl = true;
+        bodyId = 1;
     }
 
 	

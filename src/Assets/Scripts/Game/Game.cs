@@ -14,7 +14,7 @@ public class Game : MonoBehaviour
     public Text killText;
     public Transform[] spawnPoints;
     public Transform level2Point;
-    //.where the boat and the player land: 0 - level1, 1 - level2
+    //.where the boat and the player land: 0 - level1, 1 - level2; a landed boat next sails to the other level
     public Transform[] boatPoints;
     public Transform[] landPoints;
     public float respawnTime = 3;
@@ -94,6 +94,7 @@ public class Game : MonoBehaviour
         boat.position = boatPoints[targetLevel].position;
         boat.rotation = boatPoints[targetLevel].rotation;
         player.position = landPoints[targetLevel].position;
+        boat.GetComponent<BoatController>().targetLevel = 1 - targetLevel;
     }
 
     //.buttons of the scene
