@@ -56,6 +56,15 @@ public class RoomInfo
     public List<PhotonPlayer> players = new List<PhotonPlayer>();
     public int playerCount { get { return players.Count; } }
     internal bool Full { get { return maxPlayers > 0 && players.Count >= maxPlayers; } }
+    internal string[] forLobby = new string[0];
+
+    /// <summary>What the lobby sees of a room: only the custom properties listed for it.</summary>
+    internal RoomInfo Listed()
+    {
+        var info = new RoomInfo { name = name, maxPlayers = maxPlayers, players = players };
+        foreach (var key in forLobby.Where(customProperties.ContainsKey)) info.customProperties[key] = customProperties[key];
+        return info;
+    }
 }
 
 public class Room : RoomInfo { }
@@ -137,7 +146,7 @@ public static class PhotonNetwork
         return true;
     }
 
-    public static RoomInfo[] GetRoomList() { return PhotonServer.rooms.Where(r => r.visible).ToArray(); }
+    public static RoomInfo[] GetRoomList() { return PhotonServer.rooms.Where(r => r.visible).Select(r => r.Listed()).ToArray(); }
 
     static void Enter(Room r)
     {
@@ -150,7 +159,7 @@ public static class PhotonNetwork
     {
         if (roomName == null) roomName = "Room " + (PhotonServer.rooms.Count + 1) + "." + player.ID;
         if (PhotonServer.rooms.Any(r => r.name == roomName)) { Callback("OnPhotonCreateRoomFailed"); return false; }
-        var created = new Room { name = roomName, maxPlayers = options.maxPlayers, visible = options.isVisible, open = options.isOpen, customProperties = options.customRoomProperties };
+        var created = new Room { name = roomName, maxPlayers = options.maxPlayers, visible = options.isVisible, open = options.isOpen, customProperties = options.customRoomProperties, forLobby = options.customRoomPropertiesForLobby ?? new string[0] };
         PhotonServer.rooms.Add(created);
         Callback("OnCreatedRoom");
         Enter(created);
@@ -169,7 +178,7 @@ public static class PhotonNetwork
     {
         var r = PhotonServer.rooms.FirstOrDefault(x => x.open && x.visible && !x.Full
             && (expectedMaxPlayers == 0 || x.maxPlayers == expectedMaxPlayers)
-            && expectedCustomRoomProperties.All(p => x.customProperties.ContainsKey(p.Key) && x.customProperties[p.Key].Equals(p.Value)));
+            && expectedCustomRoomProperties.All(p => p.Value.Equals(x.Listed().customProperties[p.Key])));
         if (r == null) { Callback("OnPhotonRandomJoinFailed"); return false; }
         Enter(r);
         return true;
@@ -199,10 +208,10 @@ public static class PhotonServer
         PhotonNetwork.connected = false; PhotonNetwork.autoJoinLobby = true; PhotonNetwork.queue.Clear();
     }
 
-    /// <summary>Another client creates a room and is in it.</summary>
+    /// <summary>Another client creates a room, its properties listed in the lobby, and is in it.</summary>
     public static Room AddRoom(string name, ExitGames.Client.Photon.Hashtable properties, int maxPlayers)
     {
-        var r = new Room { name = name, maxPlayers = maxPlayers, customProperties = properties };
+        var r = new Room { name = name, maxPlayers = maxPlayers, customProperties = properties, forLobby = properties.Keys.Cast<string>().ToArray() };
         rooms.Add(r);
         return r;
     }

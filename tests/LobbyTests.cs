@@ -121,22 +121,31 @@ public class LobbyTests : Play
         var full = PhotonServer.AddRoom("Full", new ExitGames.Client.Photon.Hashtable { { "Wd", 1 } }, 8);
         for (int i = 0; i < 8; i++) PhotonServer.AddPlayer(full, "P" + i);
         PhotonServer.AddRoom("Arena", new ExitGames.Client.Photon.Hashtable { { "Ar", 2 } }, 8);
+        var glade = PhotonServer.AddRoom("Glade", new ExitGames.Client.Photon.Hashtable { { "Wd", 1 } }, 8);
+        PhotonServer.AddPlayer(glade, "Third");
         ToLobby();
         Lobby.OnOpenServerList();
         Run(1.1f);
-        var slots = Find<ServerList>("Main Camera").slots.Select(s => s.GetComponent<ServerSlot>()).ToList();
-        Assert.Equal(new[] { "Forest", "Full" }, slots.Select(s => s.serverName));
+        var list = Find<ServerList>("Main Camera");
+        var slots = list.slots.Select(s => s.GetComponent<ServerSlot>()).ToList();
+        Assert.Equal(new[] { "Forest", "Full", "Glade" }, slots.Select(s => s.serverName));
         Assert.Equal("1 / 8", slots[0].playersCountText.text);
         Assert.Equal("Forest", Lobby.serverName);
         Assert.True(Lobby.joinButton.interactable);
         slots[1].OnPointerDown(null);
         Assert.Equal("Full", Lobby.serverName);
         Assert.False(Lobby.joinButton.interactable);
-        slots[0].OnPointerDown(null);
+        slots[2].OnPointerDown(null);
+        Run(10f);
+        Assert.Equal("Glade", Lobby.serverName);
+        PhotonServer.RemovePlayer(forest.players.Single());
+        Run(10f);
+        var select = GameObject.FindGameObjectWithTag("Select").GetComponent<RectTransform>();
+        Assert.Equal(list.slots[1].GetComponent<RectTransform>().anchoredPosition, select.anchoredPosition);
         Lobby.JoinRoom();
         Run(0.1f);
         Assert.Equal("Game", Host.scene);
-        Assert.Equal(forest, PhotonNetwork.room);
+        Assert.Equal(glade, PhotonNetwork.room);
     }
 
     [Fact]
@@ -171,6 +180,19 @@ public class LobbyTests : Play
         Assert.Equal(1, PhotonNetwork.room.customProperties["Wd"]);
         Assert.Equal(8, PhotonNetwork.room.maxPlayers);
         Assert.Equal("Hunter", PhotonNetwork.playerName);
+
+        // the same machine then plays a second client: it lists that room and joins it at random
+        var first = PhotonNetwork.room;
+        PhotonNetwork.room = null;
+        PhotonNetwork.player = new PhotonPlayer(-1, "");
+        ToLobby("Second");
+        Lobby.OnOpenServerList();
+        Run(1.1f);
+        Assert.Equal(first.name, Lobby.serverName);
+        Lobby.JoinOrCreateRoom();
+        Run(0.1f);
+        Assert.Same(first, PhotonNetwork.room);
+        Assert.Equal(2, first.playerCount);
     }
 
     [Fact]

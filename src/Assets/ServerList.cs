@@ -50,7 +50,7 @@ public class ServerList : Photon.MonoBehaviour
                     _slot.GetComponent<ServerSlot>().playersCount = _room.playerCount;
                     y -= 45;
 
-                    if (count == 0)
+                    if (count == 0 && !Array.Exists(PhotonNetwork.GetRoomList(), r => r.name == lobby.serverName))
                     {
                         lobby.serverName = _room.name;
                         if (_room.playerCount == 8)
@@ -58,6 +58,8 @@ public class ServerList : Photon.MonoBehaviour
                             lobby.joinButton.interactable = false;
                         }
                     }
+                    if (_room.name == lobby.serverName)
+                        GameObject.FindGameObjectWithTag("Select").GetComponent<RectTransform>().anchoredPosition = _slot.GetComponent<RectTransform>().anchoredPosition;
                     if (count > 4)
                     {
                         heigh += 45;

@@ -38,10 +38,10 @@ public class Loading : MonoBehaviour
         Destroy(gameObject);
     }
 
-    //.no room to join - create one with the same property
+    //.no room to join - create one with the same property, listed in the lobby for the next random join
     private void OnPhotonRandomJoinFailed()
     {
-        RoomOptions options = new RoomOptions() { maxPlayers = 8 };
+        RoomOptions options = new RoomOptions() { maxPlayers = 8, customRoomPropertiesForLobby = new string[] { scene == LoadingScene.Arena ? "Ar" : "Wd" } };
         if (scene == LoadingScene.Arena)
             options.customRoomProperties = new ExitGames.Client.Photon.Hashtable() { { "Ar", 2 } };
         else
