@@ -13,7 +13,7 @@ public class PlayerAmoSlot : MonoBehaviour, IDropHandler
     public GameObject[] buildingPrefabs;
     public string[] buldingNames;
     NetworkPlayer nPlayer;
-    int lastItemId = 0;
+    int lastSlotId = 0;
 
 	// Use this for initialization
 	void Start () {
@@ -31,18 +31,18 @@ public class PlayerAmoSlot : MonoBehaviour, IDropHandler
             {
                 if (data.items[itemId].itemType == Item.ItemType.OffHand)
                 {
-                    lastItemId = i;
+                    lastSlotId = i;
                     amoSlots[i].UpdateSlot(data.items[itemId]);
                     PlayerBuild(data.items[itemId].itemName);
                 }else if (data.items[itemId].itemType == Item.ItemType.Amo)
                 {
-                    lastItemId = i;
+                    lastSlotId = i;
                     amoSlots[i].UpdateSlot(data.items[itemId]);
                     amoSlots[i].item.itemValue = value;
                 }
                 else
                 {
-                    lastItemId = i;
+                    lastSlotId = i;
                     amoSlots[i].UpdateSlot(data.items[itemId]);
                 }
                 UpdatePlayerAmo();
@@ -99,7 +99,7 @@ public class PlayerAmoSlot : MonoBehaviour, IDropHandler
                             {
                                 if (inventory.dragItem.itemType == Item.ItemType.OffHand)
                                 {
-                                    lastItemId = i;
+                                    lastSlotId = i;
                                     nPlayer.setCurrAmo = amoSlots[i].item.itemId;
                                     Debug.LogWarning("Now:DropPlayerAmo " + amoSlots[i].item.itemId);
                                     DropPlayerAmoSlot(amoSlots[i].item.itemId);
@@ -111,7 +111,7 @@ public class PlayerAmoSlot : MonoBehaviour, IDropHandler
                                 }
                                 else
                                 {
-                                    lastItemId = i;
+                                    lastSlotId = i;
                                     nPlayer.setCurrAmo = amoSlots[i].item.itemId;
                                     DropPlayerAmoSlot(amoSlots[i].item.itemId);
 
@@ -133,13 +133,13 @@ public class PlayerAmoSlot : MonoBehaviour, IDropHandler
                             {
                                 if (inventory.dragItem.itemType == Item.ItemType.OffHand)
                                 {
-                                    lastItemId = i;
+                                    lastSlotId = i;
                                     amoSlots[i].UpdateSlot(inventory.dragItem);
                                     PlayerBuild(inventory.dragItem.itemName);
                                 }
                                 else
                                 {
-                                    lastItemId = i;
+                                    lastSlotId = i;
                                     amoSlots[i].UpdateSlot(inventory.dragItem);
                                 }
                             }
@@ -215,7 +215,7 @@ public class PlayerAmoSlot : MonoBehaviour, IDropHandler
 
     public void UpdatePlayerAmo()
     {
-        nPlayer.UpdateAmo(amoSlots[lastItemId].item.itemId);
+        nPlayer.UpdateAmo(amoSlots[lastSlotId].item.itemId);
     }
     public void DropPlayerAmoSlot(int id)
     {
@@ -274,7 +274,7 @@ public class PlayerAmoSlot : MonoBehaviour, IDropHandler
                     {
                         if (item.itemType == Item.ItemType.OffHand)
                         {
-                            lastItemId = i;
+                            lastSlotId = i;
                             nPlayer.setCurrAmo = amoSlots[i].item.itemId;
                             DropPlayerAmoSlot(amoSlots[i].item.itemId);
                             inventory.AddItem(amoSlots[i].item.itemId, amoSlots[i].item.itemValue);
@@ -284,7 +284,7 @@ public class PlayerAmoSlot : MonoBehaviour, IDropHandler
                         }
                         else
                         {
-                            lastItemId = i;
+                            lastSlotId = i;
                             nPlayer.setCurrAmo = amoSlots[i].item.itemId;
                             DropPlayerAmoSlot(amoSlots[i].item.itemId);
                             if (amoSlots[i].item.itemType == Item.ItemType.Weapon)
@@ -306,13 +306,13 @@ public class PlayerAmoSlot : MonoBehaviour, IDropHandler
                     {
                         if (item.itemType == Item.ItemType.OffHand)
                         {
-                            lastItemId = i;
+                            lastSlotId = i;
                             amoSlots[i].UpdateSlot(item);
                             PlayerBuild(item.itemName);
                         }
                         else
                         {
-                            lastItemId = i;
+                            lastSlotId = i;
                             amoSlots[i].UpdateSlot(item);
                             UpdatePlayerAmo();
                             UpdatePlayerStats(item.itemPower, item.itemType, item.itemId);

@@ -15,17 +15,17 @@ public class PlayerMoveController : MonoBehaviour {
     public Animator anim;
     bool girl;
     public Camera ThreePers;
-    NetworkPlayer nTroller;
-    FirstPersonController firstTroller;
+    NetworkPlayer networkPlayer;
+    FirstPersonController firstPersonController;
     public float forcedo;
     bool three = true;
 
     // Use this for initialization
     void Start () {
-        nTroller = GetComponent<NetworkPlayer>();
+        networkPlayer = GetComponent<NetworkPlayer>();
         rb = GetComponent<Rigidbody>();
-        firstTroller = GetComponent<FirstPersonController>();
-        anim = nTroller.anim;
+        firstPersonController = GetComponent<FirstPersonController>();
+        anim = networkPlayer.anim;
 	}
 	
   
@@ -41,13 +41,13 @@ public class PlayerMoveController : MonoBehaviour {
         }
         if (CrossPlatformInput.GetButtonDown("Attack"))
         {
-             if (nTroller.building == false)
+             if (networkPlayer.building == false)
             {
                 anim.SetBool("Attack", true);
-            }else if (nTroller.canBuild)
+            }else if (networkPlayer.canBuild)
             {
-                nTroller.building = false;
-                nTroller.buildStoper.SetActive(false);
+                networkPlayer.building = false;
+                networkPlayer.buildStoper.SetActive(false);
             }
         }
             rb.transform.Rotate(0, bx * 200 * Time.smoothDeltaTime, 0);
@@ -74,9 +74,9 @@ public class PlayerMoveController : MonoBehaviour {
                 Jump();
             }
         }
-        Vector3 forw = rb.transform.forward;
-        Vector3 rite = rb.transform.right;
-        rb.velocity = new Vector3(moveSpeed * (forw.x * dy + rite.x * dx), rb.velocity.y, moveSpeed * (forw.z * dy + rite.z * dx));
+        Vector3 forward = rb.transform.forward;
+        Vector3 right = rb.transform.right;
+        rb.velocity = new Vector3(moveSpeed * (forward.x * dy + right.x * dx), rb.velocity.y, moveSpeed * (forward.z * dy + right.z * dx));
         if (canJump)
         {
             if(rb.velocity.y <= .05f)

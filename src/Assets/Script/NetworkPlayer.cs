@@ -6,7 +6,7 @@ using UnityEngine.UI;
 public class NetworkPlayer : Photon.MonoBehaviour 
 {
     Rigidbody rb;
-	PlayerMoveController moveTroller;
+	PlayerMoveController moveController;
 	PlayerAmoSlot playerAmoSlot;
 	InventoryController inventory;
 	AudioSource audio;
@@ -42,8 +42,8 @@ public class NetworkPlayer : Photon.MonoBehaviour
 	public Game Manager;
 	public bool isDie;
 	bool isGirl;
-	CapsuleCollider llider;
-	//Hyper 
+	CapsuleCollider capsuleCollider;
+	//building
 	public Transform castObject;
 	public GameObject buildStoper;
 	public bool building;
@@ -65,12 +65,12 @@ public class NetworkPlayer : Photon.MonoBehaviour
 	    playerId = photonView.ownerId;
 		//components
 		rb = GetComponent<Rigidbody>();
-		llider = GetComponent<CapsuleCollider>();
+		capsuleCollider = GetComponent<CapsuleCollider>();
 		Manager = GameObject.FindGameObjectWithTag ("ItemDatabase").GetComponent<Game>();
 		playerAmoSlot = GameObject.FindGameObjectWithTag("PlayerAmo").GetComponent<PlayerAmoSlot>();
 		inventory = GameObject.FindGameObjectWithTag("Inventory").GetComponent<InventoryController>();
 		audio = GetComponent<AudioSource>();
-		moveTroller = GetComponent<PlayerMoveController>();
+		moveController = GetComponent<PlayerMoveController>();
         anim = ManAnimator;
 	
 		//check if player is mine
@@ -85,7 +85,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 			GetComponent<AudioListener>().enabled = true;
 			GetComponentInChildren<UnityStandardAssets.Cameras.ProtectCameraFromWallClip>().enabled = true;
 			GetComponent<AudioListener>().enabled = true;
-			moveTroller.enabled = true;
+			moveController.enabled = true;
 			GetComponentInChildren<SpawnController>().enabled = true;
 			Manager.UpdateHpText(currHp);
 			Manager.MyPlayerSearch(this);
@@ -319,7 +319,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 		    Bodys[bodyId].SetActive(false);
 		    if (photonView.isMine)
 		    {
-                moveTroller.enabled = false;
+                moveController.enabled = false;
                Manager.OnKillText(PhotonPlayer.Find(who).name);
 		       Manager.Respawn(gameObject);
                 PlayerPrefs.SetInt("Level",(0));
@@ -518,7 +518,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 		  GameObject arrow = PhotonNetwork.Instantiate("arrowInst", bowCrosshair.position, bowCrosshair.rotation, 0);
 		  arrow.GetComponent<Rigidbody>().AddForce((shootRay.direction + Vector3.up/11) * 100, ForceMode.Impulse);
 		  arrow.GetComponent<ArrowController>().damage = Damage;
-		  arrow.GetComponent<ArrowController>().formId = PhotonNetwork.player.ID;
+		  arrow.GetComponent<ArrowController>().fromId = PhotonNetwork.player.ID;
 		  currAmo--;
 		  playerAmoSlot.ArrowDecrement();
 		}
@@ -526,7 +526,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 	
 	void OnTriggerEnter(Collider other)
 	{
-        //BeattaziController
+        //BeastController
 
         if (other.gameObject.CompareTag("Beast") && photonView.isMine)
         {
@@ -584,7 +584,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 	
 	void OnTriggerExit(Collider other)
 	{
-        //Beatazzi controller
+        //BeastController
 		if(other.gameObject.CompareTag("Beast") && Manager.lootButton.activeInHierarchy)
         {
             
@@ -599,7 +599,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 			Manager.GoCampfire(false);
 		}
 
-		//boittazi
+		//boat
 		else if(other.gameObject.CompareTag("Boat") && photonView.isMine)
 		{
 			Manager.ComeBoat(false);
@@ -625,7 +625,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 	{
 		transform.SetParent(null);
 		anim.SetBool("Boat", false);
-		llider.isTrigger = false;
+		capsuleCollider.isTrigger = false;
 		rb.isKinematic = false;
 		ontheBoat = false;
 		boat.gameObject.GetComponentInParent<BoatController>().move = false;
@@ -636,7 +636,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 	{
 		boat.gameObject.GetComponentInParent<BoatController>().StartMove();
 		Manager.ComeBoat(false);
-		llider.isTrigger = true;
+		capsuleCollider.isTrigger = true;
 		rb.isKinematic = true;
 		transform.SetParent(boat);
 		transform.position = boat.position;
@@ -648,12 +648,12 @@ public class NetworkPlayer : Photon.MonoBehaviour
 	public void Building (GameObject buildName)//1
 	{
 		building = true;
-		//liana
+		//base
 		
 		if(playerAmoSlot.amoSlots[2].item.itemId == 17)
 		{
 			StartCoroutine(BuildCast(buildName));
-		}//zacloh
+		}//bonfire
 		else if(playerAmoSlot.amoSlots[2].item.itemId == 12)
 		{
 			StartCoroutine(BuildOnTerra(buildName));
@@ -663,11 +663,11 @@ public class NetworkPlayer : Photon.MonoBehaviour
 		     || playerAmoSlot.amoSlots[2].item.itemId == 20)
 		{
 			StartCoroutine(BuildWalls(buildName));
-		}//doogoo
+		}//door
 		else if(playerAmoSlot.amoSlots[2].item.itemId == 21)
 		{
 			StartCoroutine(BuildDoor(buildName));
-		}//brusia
+		}//roof
 		else if(playerAmoSlot.amoSlots[2].item.itemId == 22)
 		{
 			StartCoroutine(BuildRoof(buildName));
