@@ -25,7 +25,6 @@ public class ServerList : Photon.MonoBehaviour
     IEnumerator UpdateList()
     {
         yield return new WaitForSeconds(1f);
-        ExitGames.Client.Photon.Hashtable expectedCustomRoomProperties = new ExitGames.Client.Photon.Hashtable() { { "Wd", 1 } };
         for (int i = 0; i < slots.Count; i++)
         {
             Destroy(slots[i]);

@@ -60,7 +60,7 @@ public class SpawnController : MonoBehaviour {
                     NavMesh.FindClosestEdge(hit.point, out navHit, 1);
                     if (navHit.hit)
                     {
-                        GameObject spawnedBeast = PhotonNetwork.Instantiate("" + beastPrefab[prefabId], navHit.position, Quaternion.identity, 0);
+                        PhotonNetwork.Instantiate(beastPrefab[prefabId], navHit.position, Quaternion.identity, 0);
                         beastCount++;
                     }
                 }

@@ -322,7 +322,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
                 moveController.enabled = false;
                Manager.OnKillText(PhotonPlayer.Find(who).name);
 		       Manager.Respawn(gameObject);
-                PlayerPrefs.SetInt("Level",(0));
+                PlayerPrefs.SetInt("Level", 0);
 
             }
         }
@@ -465,7 +465,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 			}
 
 
-			else if(col.GetComponent<Collider>().CompareTag("Ore"))
+			else if(col.CompareTag("Ore"))
 			{
 				if(playerAmoSlot.amoSlots[3].item.itemId == 4)
 				{
@@ -554,7 +554,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 		else if(other.gameObject.CompareTag("Boat") && photonView.isMine && !ontheBoat)
 		{
 			Manager.ComeBoat(true);
-		    boat = other.gameObject.GetComponent<Collider>().transform;
+		    boat = other.transform;
 		}
 
 			//1level and 2level
@@ -629,7 +629,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 		rb.isKinematic = false;
 		ontheBoat = false;
 		boat.gameObject.GetComponentInParent<BoatController>().move = false;
-		Manager.BoatAndPlayerRe (gameObject.transform, boat.parent.transform, boat.gameObject.GetComponentInParent<BoatController>().targetLevel);
+		Manager.BoatAndPlayerRe (transform, boat.parent, boat.gameObject.GetComponentInParent<BoatController>().targetLevel);
 	}
 
 	public void Boat()
@@ -685,7 +685,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
     {
         buildStoper.SetActive(true);
         print("inst: " + buildName);
-        GameObject _building = PhotonNetwork.Instantiate(string.Concat(buildName), buildStoper.transform.position, Quaternion.identity, 0);
+        GameObject _building = PhotonNetwork.Instantiate(buildName, buildStoper.transform.position, Quaternion.identity, 0);
         build = _building;
 
         while (building)
@@ -726,7 +726,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 	{
 		buildStoper.SetActive(true);
 		GameObject _building;
-		_building = (GameObject)Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
+		_building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
 		build = _building;
 
 		while(building)
@@ -771,7 +771,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 	{
 		buildStoper.SetActive(true);
 		GameObject _building;
-		_building = (GameObject)Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
+		_building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
 		build = _building;
 
 		while(building)
@@ -819,7 +819,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 	{
 		buildStoper.SetActive(true);
 		GameObject _building;
-		_building = (GameObject)Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
+		_building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
 		build = _building;
 
 		while(building)
@@ -863,7 +863,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 	{
 		buildStoper.SetActive(true);
 		GameObject _building;
-		_building = (GameObject)Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
+		_building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
 		build = _building;
 
 		while(building)
@@ -876,8 +876,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 					_building.transform.position = hit.point;
 					if(hit.collider.CompareTag("Arena"))
 					{
-						Quaternion normal = Quaternion.LookRotation(hit.normal);
-						_building.transform.rotation = normal;
+						_building.transform.rotation = Quaternion.LookRotation(hit.normal);
 						_building.GetComponent<BuildingOnTerraController>().canBuild = true;
 						canBuild = true;
 					}
@@ -904,7 +903,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 	{
 		buildStoper.SetActive(true);
 		GameObject _building;
-		_building = (GameObject)Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
+		_building = Instantiate(buildName, buildStoper.transform.position, Quaternion.identity);
 		build = _building;
 
 		while(building)

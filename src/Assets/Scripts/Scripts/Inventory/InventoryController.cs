@@ -152,7 +152,7 @@ public class InventoryController : MonoBehaviour {
             {
                 for (int a = 0; a < 5; a++)
                 {
-                    GameObject slot = (GameObject)Instantiate(slotsPrefab);
+                    GameObject slot = Instantiate(slotsPrefab);
                     slot.GetComponent<SlotScript>().slotNumber = slotamount;
                     Slots.Add(slot);
                     this.Item.Add(new Item());
@@ -219,7 +219,7 @@ public class InventoryController : MonoBehaviour {
         
             for (int i = 0; i < 5; i++)
             {
-                GameObject slot = (GameObject)Instantiate(slotsPrefab);
+                GameObject slot = Instantiate(slotsPrefab);
                 slot.GetComponent<SlotScript>().slotNumber = slotamount;
                 Slots.Add(slot);
                 this.Item.Add(new Item());
@@ -268,13 +268,10 @@ public class InventoryController : MonoBehaviour {
     {
         if (draggingItem)
         {
-            Vector3 pos = Input.mousePosition;
-
             Vector3 scale = Canvas.localScale;
-            Vector3 tet = Input.mousePosition - Canvas.localPosition;
-            Vector3 resu = new Vector3(tet.x, tet.y, tet.z) / scale.x;
+            Vector3 offset = Input.mousePosition - Canvas.localPosition;
 
-            dragtItemGameObject.GetComponent<RectTransform>().localPosition = new Vector3(resu.x, resu.y, resu.z);
+            dragtItemGameObject.GetComponent<RectTransform>().localPosition = offset / scale.x;
 
         }
     }
@@ -382,14 +379,14 @@ public class InventoryController : MonoBehaviour {
 
                 if (!menuInventory)
                 {
-                    GameObject dragObject = (GameObject)Instantiate(upItemPrefab);
+                    GameObject dragObject = Instantiate(upItemPrefab);
                     dragObject.transform.SetParent(mainCanvas);
-                    dragObject.gameObject.GetComponent<RectTransform>().localPosition = new Vector3(0, 50, 0);
-                    dragObject.gameObject.GetComponent<Image>().sprite = item.itemIcon;
+                    dragObject.GetComponent<RectTransform>().localPosition = new Vector3(0, 50, 0);
+                    dragObject.GetComponent<Image>().sprite = item.itemIcon;
                     if (value > 1)
                     {
-                        dragObject.gameObject.transform.GetChild(0).GetComponent<Text>().enabled = true;
-                        dragObject.gameObject.transform.GetChild(0).GetComponent<Text>().text = value.ToString();
+                        dragObject.transform.GetChild(0).GetComponent<Text>().enabled = true;
+                        dragObject.transform.GetChild(0).GetComponent<Text>().text = value.ToString();
                     }
                 }
                 if (item.itemType == global::Item.ItemType.Amo || database.items[i].itemType == global::Item.ItemType.Craft || database.items[i].itemType == global::Item.ItemType.Food || database.items[i].itemName == "pick" || database.items[i].itemName == "axe")

@@ -25,7 +25,7 @@ public class Item
         itemPower = power;
         itemValue = value;
         itemType = type;
-        itemIcon = Resources.Load<Sprite>("" + name);
+        itemIcon = Resources.Load<Sprite>(name);
         wood = woodPrice;
         stone = stonePrice;
         metall = metallPrice;

@@ -63,8 +63,7 @@ public class ItemDatabase : MonoBehaviour {
     {
         if (id >= 0 && id < items.Count)
         {
-            Item item = new Item(items[id].itemName, items[id].itemId, items[id].itemDesc, items[id].itemPower, items[id].itemValue, items[id].itemType, items[id].wood, items[id].stone, items[id].metall);
-            return item;
+            return new Item(items[id].itemName, items[id].itemId, items[id].itemDesc, items[id].itemPower, items[id].itemValue, items[id].itemType, items[id].wood, items[id].stone, items[id].metall);
         }
         return null;
     }
