@@ -645,7 +645,7 @@ public class NetworkPlayer : Photon.MonoBehaviour
 		ontheBoat = true;
 	}
 
-	public void Building (GameObject buildName)//1
+	public void Building (GameObject buildName)
 	{
 		building = true;
 		//base
