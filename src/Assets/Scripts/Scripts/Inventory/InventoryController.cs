@@ -158,7 +158,7 @@ public class InventoryController : MonoBehaviour {
                     this.Item.Add(new Item());
                     slot.transform.SetParent(pages[idPage].transform);
                     slot.transform.SetAsFirstSibling();
-                    slot.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                    slot.GetComponent<RectTransform>().localScale = Vector3.one;
                     slot.name = "slot" + i + "." + a;
                     slotName = i;
 
@@ -225,7 +225,7 @@ public class InventoryController : MonoBehaviour {
                 this.Item.Add(new Item());
                 slot.transform.SetParent(pages[idPage].transform);
 
-                slot.GetComponent<RectTransform>().localScale = new Vector3(1, 1, 1);
+                slot.GetComponent<RectTransform>().localScale = Vector3.one;
                 slot.name = "slot" + slotName + "." + i;
 
                 slot.GetComponent<RectTransform>().localPosition = new Vector3(x, y, 0);
@@ -542,7 +542,7 @@ public class InventoryController : MonoBehaviour {
 [Serializable]
 public class SaveItem
 {
-    [System.Xml.Serialization.XmlAttributeAttribute("Slot")]
+    [System.Xml.Serialization.XmlAttribute("Slot")]
     public int slotId;
     public int id;
     public int count;
