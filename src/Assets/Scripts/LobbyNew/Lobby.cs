@@ -343,9 +343,31 @@ public class Lobby : MonoBehaviour
     {
         if (Advertisement.IsReady("rewardedVideo"))
         {
-            var options = new ShowOptions { resultCallback = HandleShowResult }; Advertisement.Show("rewardedVideo", options);
+            var options = new ShowOptions { resultCallback = HandleShowResult };
+            Advertisement.Show("rewardedVideo", options);
         }
     }
 
-    private void HandleShowResult(ShowResult result) { switch (result) { case ShowResult.Finished: Debug.Log("The ad was successfully shown."); inventory.AddItem(1, 3); inventory.Slots[inventory.idSlotUpdate].GetComponent<SlotScript>().SlotUpdate(); inventory.AddItem(2, 3); inventory.Slots[inventory.idSlotUpdate].GetComponent<SlotScript>().SlotUpdate(); inventory.AddItem(3, 3); inventory.Slots[inventory.idSlotUpdate].GetComponent<SlotScript>().SlotUpdate(); rewardView.SetActive(false); break; case ShowResult.Skipped: Debug.Log("The ad was skipped before reaching the end."); break; case ShowResult.Failed: Debug.LogError("The ad failed to be shown."); break; } }
+    private void HandleShowResult(ShowResult result)
+    {
+        switch (result)
+        {
+            case ShowResult.Finished:
+                Debug.Log("The ad was successfully shown.");
+                inventory.AddItem(1, 3);
+                inventory.Slots[inventory.idSlotUpdate].GetComponent<SlotScript>().SlotUpdate();
+                inventory.AddItem(2, 3);
+                inventory.Slots[inventory.idSlotUpdate].GetComponent<SlotScript>().SlotUpdate();
+                inventory.AddItem(3, 3);
+                inventory.Slots[inventory.idSlotUpdate].GetComponent<SlotScript>().SlotUpdate();
+                rewardView.SetActive(false);
+                break;
+            case ShowResult.Skipped:
+                Debug.Log("The ad was skipped before reaching the end.");
+                break;
+            case ShowResult.Failed:
+                Debug.LogError("The ad failed to be shown.");
+                break;
+        }
+    }
 }
